@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+public static class ListPool<T>
+{
+    static readonly Stack<List<T>> pool = new Stack<List<T>>();
+
+    public static List<T> Get()
+    {
+        return pool.Count > 0 ? pool.Pop() : new List<T>();
+    }
+
+    public static void Release(List<T> list)
+    {
+        list.Clear();
+        pool.Push(list);
+    }
+}
