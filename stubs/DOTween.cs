@@ -1,5 +1,5 @@
-// Stand-in for DOTween: float and local-move tweens, sequences and four eases (OutQuad the default). Tweens advance by
-// Time.deltaTime on each engine frame through a behaviour of their own.
+// Stand-in for DOTween: float and local-move tweens, sequences and four eases (OutQuad the
+// default). Tweens advance by Time.deltaTime on each engine frame through a behaviour of their own.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
