@@ -243,7 +243,7 @@ public class MainScrollMove : MonoSingleton<MainScrollMove>
         // gives 0.3, and 2190 gives about 0.66.
         float lastTime = Mathf.Abs(scollObj.localPosition.x > -posX ? scollObj.localPosition.x + posX : posX + scollObj.localPosition.x) * 0.0003f;
         lastTime = lastTime < 0.3f ? 0.3f : lastTime;
-        scollObj.DOPause();
+        scollObj.DOKill();
         sequence.Insert(0, scollObj.DOLocalMove(new Vector3(-posX, 0, 0), lastTime));
         sequence.InsertCallback(lastTime, () =>
         {
@@ -262,10 +262,10 @@ public class MainScrollMove : MonoSingleton<MainScrollMove>
         for (int i = 0; i < parentButtons.Length; i++)
         {
             var itemBtn = parentButtons[i];
-            // Running size tweens are paused first so two tweens do not drive one button.
+            // Running size tweens are killed first so two tweens do not drive one button.
             if (ts.ContainsKey(itemBtn.rectTransform()) && ts[itemBtn.rectTransform()].IsPlaying())
             {
-                ts[itemBtn.rectTransform()].Pause();
+                ts[itemBtn.rectTransform()].Kill();
             }
 
             // The chosen button widens to 204 and the others shrink to 125; height stays 160.

@@ -36,6 +36,12 @@ namespace DG.Tweening
             playing = false;
         }
 
+        public void Kill()
+        {
+            playing = false;
+            DOTweenComponent.tweens.Remove(this);
+        }
+
         internal virtual void Goto(float time)
         {
         }
@@ -154,6 +160,13 @@ namespace DG.Tweening
             var paused = DOTweenComponent.tweens.FindAll(t => t.target == target && t.IsPlaying());
             paused.ForEach(t => t.Pause());
             return paused.Count;
+        }
+
+        public static int DOKill(this Transform target)
+        {
+            var killed = DOTweenComponent.tweens.FindAll(t => t.target == target);
+            killed.ForEach(t => t.Kill());
+            return killed.Count;
         }
     }
 

@@ -300,5 +300,12 @@ public class JobTests
         pager.DOLocalMoveX(1, -1476, tabs[0], null);
         Program.Frames(7);
         Assert.Equal(300, tabs[1].sizeDelta.x);
+        var engine = (System.Collections.ICollection)typeof(DG.Tweening.Tween).Assembly.GetType("DG.Tweening.DOTweenComponent").GetField("tweens", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        int alive = engine.Count;
+        pager.DOLocalMoveX(2, -730, tabs[1], null);
+        Program.Frames(1);
+        pager.DOLocalMoveX(1, -1476, tabs[0], null);
+        Program.Frames(7);
+        Assert.Equal(alive, engine.Count);
     }
 }
