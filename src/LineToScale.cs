@@ -21,12 +21,12 @@ public class LineToScale : MonoBehaviour {
     {
         // Y scale is the distance divided by lineL, times lineScale: distance 200, lineL 100 and
         // lineScale 1 give 2. A lineL of zero divides by zero.
-        float num = Vector3.Distance(t_pos.localPosition, gameObject.transform.localPosition) / lineL * lineScale;
-        gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x, num, gameObject.transform.localScale.z);
-        float num1 = angle_360(gameObject.transform.localPosition, t_pos.localPosition);
+        float scaleY = Vector3.Distance(t_pos.localPosition, gameObject.transform.localPosition) / lineL * lineScale;
+        gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x, scaleY, gameObject.transform.localScale.z);
+        float angle = angle_360(gameObject.transform.localPosition, t_pos.localPosition);
         // angle_360 measures the direction from t_pos to this object, and adding 90 turns the
         // local Y axis toward t_pos.
-        gameObject.transform.localEulerAngles = new Vector3(gameObject.transform.localEulerAngles.x, gameObject.transform.localEulerAngles.y, (num1 + 90f));
+        gameObject.transform.localEulerAngles = new Vector3(gameObject.transform.localEulerAngles.x, gameObject.transform.localEulerAngles.y, (angle + 90f));
         oldPos = t_pos.localPosition;
         
 
