@@ -155,8 +155,8 @@ public class MainScrollMove : MonoSingleton<MainScrollMove>
                 begin = STAGE.START;
                 scollObj.DOPause();
                 transBeginPosX = scollObj.localPosition.x;
-                Vector3 screenPos = uicamera.ScreenToWorldPoint(Input.mousePosition);
-                Vector2 pos = canvas.transform.InverseTransformPoint(screenPos);
+                Vector3 worldPos = uicamera.ScreenToWorldPoint(Input.mousePosition);
+                Vector2 pos = canvas.transform.InverseTransformPoint(worldPos);
                 moveBeginPos = pos;
                 lastPosX = moveBeginPos.x;
             }
@@ -164,8 +164,8 @@ public class MainScrollMove : MonoSingleton<MainScrollMove>
             if (begin == STAGE.START)
             {
                 lastPosX = scollObj.localPosition.x;
-                Vector3 screenPos = uicamera.ScreenToWorldPoint(Input.mousePosition);
-                Vector2 pos = canvas.transform.InverseTransformPoint(screenPos);
+                Vector3 worldPos = uicamera.ScreenToWorldPoint(Input.mousePosition);
+                Vector2 pos = canvas.transform.InverseTransformPoint(worldPos);
 
                 float x = transBeginPosX + (pos.x - moveBeginPos.x);
                 // Content moves only after the pointer has travelled more than 80 units; shorter
@@ -201,18 +201,18 @@ public class MainScrollMove : MonoSingleton<MainScrollMove>
                 float distance = scollObj.localPosition.x - lastPosX;
                 
                 transBeginPosX = 0;
-                int num_m = 0;
+                int pageIndex = 0;
                 foreach (var i in interval)
                 {
-                    if ((scollObj.localPosition.x + distance * 12) > i) num_m += 1;
+                    if ((scollObj.localPosition.x + distance * 12) > i) pageIndex += 1;
                 }
 
                 // A release moves at most one page, however far the flick projects.
-                if (num_m < lastId)
+                if (pageIndex < lastId)
                 {
                     lastId -= 1;
                 }
-                else if (num_m > lastId)
+                else if (pageIndex > lastId)
                 {
                     lastId += 1;
                 }
@@ -241,11 +241,11 @@ public class MainScrollMove : MonoSingleton<MainScrollMove>
         lastId = 5 - id;
         // Duration is the distance to -posX times 0.0003 seconds, with a floor of 0.3: 730 units
         // gives 0.3, and 2190 gives about 0.66.
-        float lastTime = Mathf.Abs(scollObj.localPosition.x > -posX ? scollObj.localPosition.x + posX : posX + scollObj.localPosition.x) * 0.0003f;
-        lastTime = lastTime < 0.3f ? 0.3f : lastTime;
+        float duration = Mathf.Abs(scollObj.localPosition.x > -posX ? scollObj.localPosition.x + posX : posX + scollObj.localPosition.x) * 0.0003f;
+        duration = duration < 0.3f ? 0.3f : duration;
         scollObj.DOKill();
-        sequence.Insert(0, scollObj.DOLocalMove(new Vector3(-posX, 0, 0), lastTime));
-        sequence.InsertCallback(lastTime, () =>
+        sequence.Insert(0, scollObj.DOLocalMove(new Vector3(-posX, 0, 0), duration));
+        sequence.InsertCallback(duration, () =>
         {
             if (callback != null)
             {
@@ -277,7 +277,7 @@ public class MainScrollMove : MonoSingleton<MainScrollMove>
             ts[itemBtn.rectTransform()] = DOTween.To((_value) =>
             {
                 itemBtn.rectTransform().sizeDelta = new Vector2(_value, 160f);
-            }, itemBtn.rectTransform().sizeDelta.x, size, lastTime);
+            }, itemBtn.rectTransform().sizeDelta.x, size, duration);
         }
     }
 
