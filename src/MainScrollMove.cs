@@ -39,7 +39,7 @@ public class MainScrollMove : MonoSingleton<MainScrollMove>
     List<int> interval = new List<int> { (-730 - 730 /2), (-730 / 2), (730 / 2), 1103 };
     List<int> EndPos = new List<int> { -1460, -730, 0, 730, 1476 };
     public Transform scollObj;
-    bool _cancel = false;// 是否可点击
+    bool _touchable = false;// 是否可点击
 
     Canvas canvas;
     Camera uicamera;
@@ -60,7 +60,7 @@ public class MainScrollMove : MonoSingleton<MainScrollMove>
     public void init(GameObject obj, GameObject ac)
     {
         SetActive(true);
-        _cancel = true;
+        _touchable = true;
         scollObj = obj.transform;
         transBeginPosX = 0;
 
@@ -84,12 +84,12 @@ public class MainScrollMove : MonoSingleton<MainScrollMove>
 
     public void Active()
     {
-        _cancel = true;
+        _touchable = true;
     }
 
     public void Cancel()
     {
-        _cancel = false;
+        _touchable = false;
     }
 
     void destroyMask()
@@ -130,7 +130,7 @@ public class MainScrollMove : MonoSingleton<MainScrollMove>
         }     
         // While a drag is running, IsPointerOverGameObject stays true, so the drag continues over
         // other controls.
-        if (_cancel && IsPointerOverGameObject(Input.mousePosition))
+        if (_touchable && IsPointerOverGameObject(Input.mousePosition))
         {
             UpdateToMousePosition();
             
