@@ -9,21 +9,21 @@ public class EMath
     /// </summary>
     public static Vector3 Parabola(Vector3 start, Vector3 end, float height, float t)
     {
-        float Func(float x)
+        float ArcHeight(float x)
         {
             return 4 * (-height * x * x + height * x);
         }
 
         Vector3 vector3 = Vector3.Lerp(start, end, t);
-        return new Vector3(vector3.x, vector3.y,Func(t) + Mathf.Lerp(start.z, end.z, t)) ;
+        return new Vector3(vector3.x, vector3.y,ArcHeight(t) + Mathf.Lerp(start.z, end.z, t)) ;
     }
     public static Vector2 Parabola(Vector2 start, Vector2 end, float height, float t)
     {
-        float Func(float x)
+        float ArcHeight(float x)
         {
             return 4 * (-height * x * x + height * x);
         }
 
-        return new Vector2(Vector2.Lerp(start, end, t).x, Func(t) + Mathf.Lerp(start.y, end.y, t));
+        return new Vector2(Vector2.Lerp(start, end, t).x, ArcHeight(t) + Mathf.Lerp(start.y, end.y, t));
     }
 }
